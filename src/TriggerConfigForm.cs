@@ -10,16 +10,6 @@ using System.Runtime.CompilerServices;
 
 namespace RipSync.Plugins.Extensions.RipSyncImage
 {
-    delegate void ItemAddEvent(object sender, ItemAddEventArg e);
-
-    class ItemAddEventArg : EventArgs { 
-        TriggerEvent ev = null;
-
-        public ItemAddEventArg(TriggerEvent _ev) { ev = _ev; }
-
-        public TriggerEvent Ev { get { return ev; } }
-    }
-
     /// <summary>
     /// トリガー設定フォーム
     /// </summary>
