@@ -8,12 +8,11 @@ namespace RipSync.Plugins.Bases {
 	/// 描画オブジェクトの基底クラス
 	/// </summary>
 	public abstract class GraphicObject {
+		/// <summary>
+		/// 名前と説明はホストの一覧表示用で、この代役では使わない
+		/// </summary>
 		protected GraphicObject(string _name, string _description) {
-			Name = _name;
-			Description = _description;
 		}
-		public string Name { get; private set; }
-		public string Description { get; private set; }
 
 		public abstract bool ShowSettingDialog();
 		public abstract Size GetImageSize();
@@ -31,13 +30,12 @@ namespace RipSync.Plugins.Bases {
 	/// 拡張子とオブジェクト生成の対応付け
 	/// </summary>
 	public abstract class ExtensionMapping {
+		/// <summary>
+		/// 名前と説明はホストの一覧表示用で、この代役では使わない
+		/// </summary>
 		protected ExtensionMapping(string _name, string _description, string _extension) {
-			Name = _name;
-			Description = _description;
 			Extension = _extension;
 		}
-		public string Name { get; private set; }
-		public string Description { get; private set; }
 		/// <summary>拡張子（ドットなし）</summary>
 		public string Extension { get; private set; }
 
