@@ -384,6 +384,7 @@ namespace RipSync.Plugins.Extensions.RipSyncImage {
             if (this.comboBoxRipSyncTable.SelectedItem is Table) {
                 Table table = (Table)this.comboBoxRipSyncTable.SelectedItem;
                 this.rsi.Table = table;
+                ApplicationManager.GetInstance().PreviewManager.RefreshDraw();
             }
         }
 

@@ -126,7 +126,7 @@ namespace RipSync {
 			Button setting = new Button();
 			setting.Text = "オブジェクトの設定";
 			setting.Dock = DockStyle.Top;
-			setting.Click += (s, e) => { obj.ShowSettingDialog(); Redraw(); };
+			setting.Click += (s, e) => { obj.ShowSettingDialog(); obj.GetPropertyControl(); Redraw(); };
 			picture.Dock = DockStyle.Fill;
 			picture.SizeMode = PictureBoxSizeMode.CenterImage;
 			Control property = obj.GetPropertyControl();

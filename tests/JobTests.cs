@@ -117,8 +117,11 @@ namespace Tests {
 				Control panel = rsi.GetPropertyControl();
 				host.Controls.Add(panel);
 				host.Show();
+				int draws = 0;
+				Preview.DrawRequested += (s, e) => draws++;
 				Character.Field<ComboBox>(panel, "comboBoxRipSyncTable").SelectedItem = other;
 				Assert.Same(other, rsi.Table);
+				Assert.Equal(1, draws);
 
 				Character.Field<TabControl>(panel, "tabControlTrigger").SelectedIndex = 1;
 				Character.Field<Button>(panel, "buttonSetting").PerformClick();
