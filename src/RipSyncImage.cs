@@ -231,10 +231,10 @@ namespace RipSync.Plugins.Extensions.RipSyncImage {
 		/// </returns>
 		internal bool ReadConfig(string _filename, Table _table) {
 			try {
-				// The file name is stored before parsing, so it stays set even when reading the
-				// file throws.
+				// The file name is stored only after the file is read, so a failed read keeps the
+				// previous file name and config.
+				config = new SingerConfig(_filename, Path.GetDirectoryName(_filename));
 				filename = _filename;
-				config = new SingerConfig(filename, Path.GetDirectoryName(filename));
 				// A table is attached only when the config has a mouth part; otherwise the
 				// previous table stays.
 				if (config.HasMouthImages()) {

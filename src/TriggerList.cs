@@ -252,6 +252,7 @@ namespace RipSync.Plugins.Extensions.RipSyncImage {
 		/// </param>
 		public bool Load(XmlDocument _doc, XmlElement _elm) {
 			triggers.Clear();
+			SetDefault();
 			foreach(XmlNode elm in _elm.ChildNodes) {
 				if (elm is XmlComment) {
 					continue;

@@ -47,6 +47,9 @@ namespace Tests {
 			Assert.Equal(new[] { "red", "blue", "0", "cyan", "0" }, Character.Colors(rsi, 0.7));
 			Assert.Equal(new[] { "green", "yellow", "magenta", "0", "0" }, Character.Colors(rsi, 1.2));
 			Assert.Equal(new[] { "red", "gray", "magenta", "0", "0" }, Character.Colors(rsi, 2.2));
+
+			File.WriteAllText(c.Path1, "<?xml version='1.0' encoding='utf-8'?><!-- c -->" + File.ReadAllText(c.Path1));
+			Assert.Equal("T", c.Open().GetFavoriteName());
 		}
 
 		[Fact]
@@ -54,6 +57,7 @@ namespace Tests {
 			RipSyncImage rsi = c.Open(
 				"<TriggerEvent><Time>1</Time><TriggerName>x</TriggerName><Status>ON</Status></TriggerEvent>"
 				+ "<TriggerEvent><Time>2</Time><TriggerName>x</TriggerName><Status>OFF</Status></TriggerEvent>");
+			Assert.False(rsi.ReadConfig(Path.Combine(c.Dir, "none.rsi"), c.Table1));
 			XmlDocument doc = new XmlDocument();
 			XmlElement elm = doc.CreateElement("Object");
 			doc.AppendChild(elm);

@@ -72,9 +72,8 @@ namespace RipSync.Plugins.Extensions.RipSyncImage.Singer {
             mouthImage = mouth;
             images.Add(mouth.Name, mouth);
 
-            // The first node is taken as the root element, so a file that begins with an XML
-            // declaration or a comment fails this cast.
-            XmlElement root = (XmlElement)doc.FirstChild;
+            // The root element is taken even when an XML declaration or a comment comes first.
+            XmlElement root = doc.DocumentElement;
 
             XmlNodeList nodeList;
             nodeList = root.GetElementsByTagName("Triggers");
@@ -274,6 +273,12 @@ namespace RipSync.Plugins.Extensions.RipSyncImage.Singer {
                                 set.Offsets[index] = center;
                             }
                         }
+                    }
+
+                    // Any other element name fails the load.
+                    if (target == null) {
+                        Logger.GetInstance().Write(LogLevel.WARN, "RipSyncImage", String.Format("{0}は不明なエレメントです。", elem.Name));
+                        return false;
                     }
 
                     //起動位置

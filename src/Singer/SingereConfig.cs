@@ -429,7 +429,9 @@ namespace RipSync.Plugins.Extensions.RipSyncImage.Singer {
 			}
 		}
 		public override void Dispose() {
-			// 無し
+			if (buffer != null) {
+				buffer.Dispose();
+			}
 		}
 	}
 
