@@ -17,7 +17,7 @@ namespace RipSync.Plugins.Extensions.RipSyncImage
 		/// Creates the single shared instance on first use; Load replaces it with the deserialized
 		/// copy.
 		/// </summary>
-		public static Config GetIncetance(){
+		public static Config GetInstance(){
 			if(instance == null){
 				instance = new Config();
 			}

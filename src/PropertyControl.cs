@@ -392,7 +392,7 @@ namespace RipSync.Plugins.Extensions.RipSyncImage {
             try {
                 // If the saved directory cannot be read, the dialog falls back to its default
                 // location.
-                openFileDialog.InitialDirectory = Config.GetIncetance().FilePath;
+                openFileDialog.InitialDirectory = Config.GetInstance().FilePath;
             }
             catch {
                 openFileDialog.InitialDirectory = "";
@@ -410,7 +410,7 @@ namespace RipSync.Plugins.Extensions.RipSyncImage {
                 }
                 this.rsi.ReadConfig(openFileDialog.FileName, ta);
                 ApplicationManager.GetInstance().PreviewManager.RefreshDraw();
-                Config.GetIncetance().FilePath = System.IO.Path.GetDirectoryName(openFileDialog.FileName);
+                Config.GetInstance().FilePath = System.IO.Path.GetDirectoryName(openFileDialog.FileName);
             }
         }
 

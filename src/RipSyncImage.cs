@@ -26,7 +26,7 @@ namespace RipSync.Plugins.Extensions.RipSyncImage {
 		public RipSyncImage()
 		:base("RSI（リップシンクイメージ）", "リップシンクアニメーションを表示する。") {
 			propertyControl = new PropertyControl(this);
-			Config.GetIncetance();
+			Config.GetInstance();
 		}
 		
 		/// <summary>
@@ -242,7 +242,7 @@ namespace RipSync.Plugins.Extensions.RipSyncImage {
 				}
 				// Setting the trigger list clears all existing trigger events, because they point
 				// to triggers from the old config.
-				triggers.SetSingerTorggers(config.Triggers);
+				triggers.SetSingerTriggers(config.Triggers);
 				propertyControl.Refresh();
 				ApplicationManager.GetInstance().IsChanged = true;
 				return true;

@@ -32,7 +32,7 @@ namespace RipSync.Plugins.Extensions.RipSyncImage
 
         private void buttonBrowse_Click(object sender, EventArgs e) {
             try {
-                openFileDialog.InitialDirectory = Config.GetIncetance().FilePath;
+                openFileDialog.InitialDirectory = Config.GetInstance().FilePath;
             } catch {
                 openFileDialog.InitialDirectory = "";
             }
@@ -40,7 +40,7 @@ namespace RipSync.Plugins.Extensions.RipSyncImage
                 return;
             }
             textBoxFileName.Text = openFileDialog.FileName;
-            Config.GetIncetance().FilePath = System.IO.Path.GetDirectoryName(openFileDialog.FileName);
+            Config.GetInstance().FilePath = System.IO.Path.GetDirectoryName(openFileDialog.FileName);
         }
     }
 }

@@ -142,7 +142,7 @@ namespace RipSync.Plugins.Extensions.RipSyncImage {
 		/// <param name='_striggers'>
 		/// トリガーリスト。
 		/// </param>
-		public void SetSingerTorggers(TriggerList _striggers) {
+		public void SetSingerTriggers(TriggerList _striggers) {
 			// Existing events refer to triggers of the old list, so they are all dropped.
 			triggers.Clear();
 			striggers = _striggers;

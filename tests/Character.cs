@@ -61,7 +61,7 @@ namespace Tests {
 			app.TimeTableManager.Tables.Clear();
 			app.TimeTableManager.Tables.Add(Table1);
 			app.PreviewManager.Now = 0;
-			Config.GetIncetance().FilePath = "";
+			Config.GetInstance().FilePath = "";
 		}
 
 		/// <summary>

@@ -105,11 +105,11 @@ namespace Tests {
 		public void PluginConfigKeepsFilePath() {
 			string path = Path.Combine(c.Dir, "config.xml");
 			RipSyncImage rsi = new RipSyncImage();
-			Config.GetIncetance().FilePath = "/data/characters";
+			Config.GetInstance().FilePath = "/data/characters";
 			Assert.True(rsi.SavePluginConfig(path));
-			Config.GetIncetance().FilePath = "";
+			Config.GetInstance().FilePath = "";
 			Assert.True(rsi.LoadPluginConfig(path));
-			Assert.Equal("/data/characters", Config.GetIncetance().FilePath);
+			Assert.Equal("/data/characters", Config.GetInstance().FilePath);
 		}
 
 		[Fact]

@@ -176,7 +176,7 @@ namespace RipSync.Plugins.Extensions.RipSyncImage.Singer {
                         SingerImageAnimation animation = new SingerImageAnimation(this, count, imageDir);
                         target = animation;
 						XmlAttribute intervalAttr = elem.Attributes["interval"];
-						animation.Interva = (intervalAttr == null) ? 0.5 : System.Convert.ToDouble(intervalAttr.Value);
+						animation.Interval = (intervalAttr == null) ? 0.5 : System.Convert.ToDouble(intervalAttr.Value);
                         foreach (XmlNode childNode in elem.ChildNodes) {
                             if (childNode is XmlElement) {
                                 XmlElement childAnimation = (XmlElement)childNode;
@@ -215,7 +215,7 @@ namespace RipSync.Plugins.Extensions.RipSyncImage.Singer {
                         SingerImageRandom random = new SingerImageRandom(this, count, imageDir);
                         target = random;
 						XmlAttribute intervalAttr = elem.Attributes["interval"];
-						random.Interva = (intervalAttr == null) ? 0.5 : System.Convert.ToDouble(intervalAttr.Value);
+						random.Interval = (intervalAttr == null) ? 0.5 : System.Convert.ToDouble(intervalAttr.Value);
                         foreach (XmlNode childNode in elem.ChildNodes) {
                             if (childNode is XmlElement) {
                                 XmlElement childRandom = (XmlElement)childNode;

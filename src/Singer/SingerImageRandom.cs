@@ -74,7 +74,7 @@ namespace RipSync.Plugins.Extensions.RipSyncImage.Singer
         /// <summary>
         /// 表示画像が切り替わるまでの最短間隔を指定する
         /// </summary>
-        public double Interva { get { return this.interval; } set { this.interval = value; } }
+        public double Interval { get { return this.interval; } set { this.interval = value; } }
         public SingerImageBase[] Images { get { return this.images; } }
         public Point[] Offsets { get { return this.offsets; } }
         #endregion

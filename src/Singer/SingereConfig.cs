@@ -98,7 +98,7 @@ namespace RipSync.Plugins.Extensions.RipSyncImage.Singer {
 		/// <summary>
 		/// 切り替え間隔を設定または取得する。
 		/// </summary>
-		public double Interva {
+		public double Interval {
 			get {
 				return interval;
 			}
@@ -198,7 +198,7 @@ namespace RipSync.Plugins.Extensions.RipSyncImage.Singer {
 	/// </summary>
 	internal class SingerImageMouth : SingerImageBase {
 		private SingerImageBase defImage;
-		private Dictionary<string, SingerImageBase> sattachs =
+		private Dictionary<string, SingerImageBase> symbolImages =
 			new Dictionary<string, SingerImageBase>();
 		
 		/// <summary>
@@ -225,9 +225,9 @@ namespace RipSync.Plugins.Extensions.RipSyncImage.Singer {
 			// shape.
 			if (unit != null
 			&& unit.Symbol != null
-			&& sattachs.ContainsKey(unit.Symbol)) {
-				sattachs[unit.Symbol].SetParameter(_time, _unit);
-				Center = sattachs[unit.Symbol].Center;
+			&& symbolImages.ContainsKey(unit.Symbol)) {
+				symbolImages[unit.Symbol].SetParameter(_time, _unit);
+				Center = symbolImages[unit.Symbol].Center;
 			} else {
 				// Without a match or a default, Center keeps its previous value.
 				if (defImage != null) {
@@ -241,8 +241,8 @@ namespace RipSync.Plugins.Extensions.RipSyncImage.Singer {
 		protected override System.Drawing.Image OnGetImage() {
 			if (unit != null
 			&& unit.Symbol != null
-			&& sattachs.ContainsKey(unit.Symbol)) {
-				return sattachs[unit.Symbol].GetImage();
+			&& symbolImages.ContainsKey(unit.Symbol)) {
+				return symbolImages[unit.Symbol].GetImage();
 			} else {
 				if (defImage == null) {
 					return null;
@@ -274,10 +274,10 @@ namespace RipSync.Plugins.Extensions.RipSyncImage.Singer {
 			}
 			if (_symbol != null) {
 				// The first image given for a symbol is kept; a repeat returns false.
-				if (sattachs.ContainsKey(_symbol)) {
+				if (symbolImages.ContainsKey(_symbol)) {
 					return false;
 				} else {
-					sattachs.Add(_symbol, _image);
+					symbolImages.Add(_symbol, _image);
 					success = true;
 				}
 			}
@@ -446,7 +446,7 @@ namespace RipSync.Plugins.Extensions.RipSyncImage.Singer {
 		private string name;
 		private string group;
 		private string preview;
-		private bool defaulValue;
+		private bool defaultValue;
 		private bool switchValue;
 		
 		/// <summary>
@@ -473,13 +473,13 @@ namespace RipSync.Plugins.Extensions.RipSyncImage.Singer {
 			group = _group;
 			triggerList = _triggerList;
 			switchValue = _default;
-			defaulValue = _default;
+			defaultValue = _default;
 		}
 		/// <summary>
 		/// トリガースイッチをデフォルト値に戻す。
 		/// </summary>
 		public void SetDefault() {
-			switchValue = defaulValue;
+			switchValue = defaultValue;
 		}
 		/// <summary>
 		/// トリガのスイッチ状態を判定する。
