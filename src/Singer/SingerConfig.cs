@@ -188,7 +188,7 @@ namespace RipSync.Plugins.Extensions.RipSyncImage.Singer {
                                         Logger.GetInstance().Write(LogLevel.WARN, "ConfigLoader", String.Format("images:{0}が見つかりません", imageName));
                                         continue;
                                     }
-                                    animation.Images[index] = (SingerImageBase)images[imageName];
+                                    animation.Images[index] = images[imageName];
                                 }
                                 else {
                                     // A child with no imageName fills its frame with the shared
@@ -227,7 +227,7 @@ namespace RipSync.Plugins.Extensions.RipSyncImage.Singer {
                                         Logger.GetInstance().Write(LogLevel.WARN, "ConfigLoader", String.Format("images:{0}が見つかりません", imageName));
                                         continue;
                                     }
-                                    random.Images[index] = (SingerImageBase)images[imageName];
+                                    random.Images[index] = images[imageName];
                                 }
                                 else {
                                     random.Images[index] = SingerImageEmpty.GetInstance();
@@ -260,7 +260,7 @@ namespace RipSync.Plugins.Extensions.RipSyncImage.Singer {
                                 int index = (indexAttr == null) ? 0 : System.Convert.ToInt32(indexAttr.Value);
                                 // Unlike Animation and Random, a Set child needs an existing
                                 // imageName. Its position is read from "offset", not "center".
-                                set.Images[index] = (SingerImageBase)images[setNode.Attributes["imageName"].Value];
+                                set.Images[index] = images[setNode.Attributes["imageName"].Value];
                                 indexAttr = setNode.Attributes["offset"];
                                 Point center;
                                 if (indexAttr == null) {
