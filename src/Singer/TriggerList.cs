@@ -3,12 +3,13 @@ using System.Collections.Generic;
 namespace RipSync.Plugins.Extensions.RipSyncImage.Singer
 {
     /// <summary>
-    /// Holds triggers by unique name plus the time-driven entries evaluated on each check.
+    /// Holds triggers by unique name plus the selection groups that keep at most one of their
+    /// triggers on.
     /// </summary>
     class TriggerList
     {
         Dictionary<string, Trigger> triggers = new Dictionary<string, Trigger>();   // Trigger一覧
-        List<TriggerEach> triggerEaches = new List<TriggerEach>();  // 時間経過によるトリガーの実施を保持するリスト
+        List<TriggerEach> triggerEaches = new List<TriggerEach>();  // 択一のトリガーグループ（Selection）を保持するリスト
 
         public TriggerList() { }
 
@@ -27,7 +28,7 @@ namespace RipSync.Plugins.Extensions.RipSyncImage.Singer
         }
 
         /// <summary>
-        /// 時間経過によりトリガーを発火するリストに追加する
+        /// 択一のトリガーグループをリストに追加する
         /// </summary>
         /// <param name="_each"></param>
         /// <returns>常に true</returns>
@@ -61,12 +62,12 @@ namespace RipSync.Plugins.Extensions.RipSyncImage.Singer
         }
 
         /// <summary>
-        /// 時間経過によるトリガの実行を評価する
+        /// ONになったトリガーを各グループで評価し、同じグループの他のトリガーをOFFにする
         /// </summary>
         /// <param name="_on"></param>
         public void VerifyEach(Trigger _on)
         {
-            // Every time-driven entry is evaluated in insertion order against the given trigger.
+            // Every group is checked in insertion order against the given trigger.
             foreach (TriggerEach ee in this.triggerEaches) { ee.VerifyEach(_on); }
         }
     }
